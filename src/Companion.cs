@@ -24,11 +24,11 @@ public class Companion : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		// Falling below lostHeight reports the loss every physics step while it stays below, not
-		// just once.
+		// Falling below lostHeight reports the loss once; the companion is then left to fall.
 		if (transform.position.y < lostHeight) {
 			if (forkingPath != null) {
 				forkingPath.onCompanionLost();
+				forkingPath = null;
 				collected = false;
 			}
 			return;

@@ -90,6 +90,7 @@ public class ForkingPath : MonoBehaviour {
 		if (_collectedCompanion == null && _currentPath.companion != null && _currentPath.companion.GetComponent<Companion>().collected) {
 			_collectedCompanion = _currentPath.companion.GetComponent<Companion>();
 			if (_collectedCompanion != null) {
+				_collectedCompanion.forkingPath = this;
 				setCompanionVolumeController();
 				if (_leftPath.companion != null) {
 					Destroy(_leftPath.companion);
