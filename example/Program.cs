@@ -158,9 +158,10 @@ public static class Program {
 		_rows.Clear();
 		_removed = 0;
 		DayNight dayNight = Levels.path.GetComponent<DayNight>();
+		GameObject camera = GameObject.FindGameObjectWithTag("MainCamera");
 		print("lights left " + dayNight.leftLight.intensity.ToString("F2") + " right " + dayNight.rightLight.intensity.ToString("F2")
-		      + (dayNight.locked ? " (locked)" : "") + "; background " + GameObject.FindGameObjectWithTag("MainCamera").camera.backgroundColor
-		      + "; camera at " + GameObject.FindGameObjectWithTag("MainCamera").transform.position);
+		      + (dayNight.locked ? " (locked)" : "") + "; background " + camera.camera.backgroundColor
+		      + "; camera at " + camera.transform.position);
 		print("ball turned " + Levels.ball.transform.rotation + "; sun turned " + Levels.sun.transform.rotation
 		      + "; music volumes " + string.Join(", ", Levels.path.GetComponents<AudioSource>().Select(a => a.volume.ToString("F2")))
 		      + "; listener " + AudioListener.volume);

@@ -79,8 +79,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() where T : Component {
-			T[] found = GetComponents<T>();
-			return found.Length > 0 ? found[0] : null;
+			return (T) _components.Find(c => c is T);
 		}
 
 		public T[] GetComponents<T>() where T : Component {
