@@ -29,7 +29,7 @@ public class TileBlock {
 	public void placeTile(Transform argPrefab, int argX, int argZ, Color argColor) {
 		GameObject t = ((Transform) Object.Instantiate(argPrefab,
 		                                        localToWorld(argX, argZ),
-		                                        Quaternion.identity * Quaternion.AngleAxis(Random.Range(0, 3) * 90, Vector3.up))).gameObject;
+		                                        Quaternion.identity * Quaternion.AngleAxis(Random.Range(0, 4) * 90, Vector3.up))).gameObject;
 		// Tints are mixed 75% toward white, keeping them pale.
 		t.renderer.material.color = Color.Lerp(argColor, Color.white, .75f);
 		tiles.Add(t);
