@@ -36,7 +36,7 @@ public class ForkingPath : MonoBehaviour {
 			g.y = Random.Range(-1, 2) + i * 3;
 			g.width = 1;
 			g.height = 1;
-			g.type = 1;
+			g.type = PathDefinition.TILE_BLANK;
 			_currentPath.definition.addGene(g);
 		}
 		_currentPath.generate();

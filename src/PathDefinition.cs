@@ -11,8 +11,8 @@ public class PathDefinition {
 	private const float SHUFFLE_PROBABILITY = .2f;
 	private const int STARTING_WIDTH = 5;
 	public const int TILE_TYPES = 3;
-	private const int TILE_EMPTY = 0;
-	private const int TILE_BLANK = 1;
+	public const int TILE_EMPTY = 0;
+	public const int TILE_BLANK = 1;
 	private const int TILE_TREE = 2;
 
 	private float _width;

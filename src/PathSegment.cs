@@ -44,7 +44,7 @@ public class PathSegment : TileBlock {
 			for (int i = 0 ; i < width ; i++) {
 				TileDefinition tileDef = definition.getTileAt(i, _creatingZ);
 				// Type 0 is empty; other types index prefabs one lower.
-				if (tileDef.type > 0) {
+				if (tileDef.type > PathDefinition.TILE_EMPTY) {
 					placeTile(prefabs[tileDef.type - 1], i, _creatingZ, tileDef.color);
 				}
 			}
