@@ -72,8 +72,7 @@ public class ForkingPath : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		Vector3 playerPos = _player.position;
-		if (playerPos.y < -20f) {
+		if (_player.position.y < -20f) {
 			Application.LoadLevel("Lose");
 		} else if (_player.position.z > _leftPath.origin.z) {
 			advance();
