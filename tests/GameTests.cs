@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/jobs.md, then the rules they rest on; the scripts run on the
+/// One test a job of the game, then the rules they rest on; the scripts run on the
 /// stand-in's frame loop, joined as the start's levels join them.
 /// </summary>
 public class GameTests {
@@ -16,7 +16,7 @@ public class GameTests {
 		Levels.register();
 	}
 
-	// 1. Path start
+	// Path start
 	[Fact]
 	public void theFirstSegmentIsLaidRowByRowThenForksJoinedByAZigzag() {
 		Random.seed = 1;
@@ -31,7 +31,7 @@ public class GameTests {
 		Assert.NotEmpty(tiles(p => p.z >= 18f && p.x > 0f));
 	}
 
-	// 2. Branch choice
+	// Branch choice
 	[Fact]
 	public void passingTheBranchesTakesThePlayersSideAndCrumblesTheOther() {
 		startMain();
@@ -46,7 +46,7 @@ public class GameTests {
 		Assert.NotEmpty(tiles(p => p.x < -1f && p.z > 17f && p.z < 29f));
 	}
 
-	// 3. Crumbling behind the player
+	// Crumbling behind the player
 	[Fact]
 	public void tilesFarBehindThePlayerFallAndAreRemoved() {
 		startMain();
@@ -56,7 +56,7 @@ public class GameTests {
 		Assert.Equal(8, tiles(p => p.z > 11f && p.z < 17f).Count(t => t.GetComponent<Rigidbody>().isKinematic));
 	}
 
-	// 4. Path genes
+	// Path genes
 	[Fact]
 	public void getTileAtGivesTheCompanionCellThenTheFirstCoveringGeneThenTheDefaultColumns() {
 		PathDefinition d = new PathDefinition(1, 1, 9, 6);
@@ -97,7 +97,7 @@ public class GameTests {
 		Assert.Equal("3,0 4,0 4,1 4,2 3,2 2,2 1,2 0,2", cells(zigzag));
 	}
 
-	// 5. Companion
+	// Companion
 	[Fact]
 	public void aCollectedCompanionFollowsAndLeadsToTheWin() {
 		startMain();
@@ -121,7 +121,7 @@ public class GameTests {
 		Assert.Equal("Win", Application.loadedLevelName);
 	}
 
-	// 6. Companion lost
+	// Companion lost
 	[Fact]
 	public void aLostCompanionIsReportedOnceAndALaterOneStillWins() {
 		startMain();
@@ -137,7 +137,7 @@ public class GameTests {
 		Assert.Equal("Win", Application.loadedLevelName);
 	}
 
-	// 7. Win and lose
+	// Win and lose
 	[Fact]
 	public void fallingLosesAndTheEndScreenWaitsASecondForAKeyOrClick() {
 		startMain();
@@ -154,7 +154,7 @@ public class GameTests {
 		Assert.Equal("MainLevel", Application.loadedLevelName);
 	}
 
-	// 8. Music
+	// Music
 	[Fact]
 	public void musicPlaysSectionsInTurnThenWaitsAndStartsAgain() {
 		AudioSource[] sources = music(1f, 0f, 1f, 0f);
@@ -179,7 +179,7 @@ public class GameTests {
 		Assert.Equal("2 0 2 0", played(sources));
 	}
 
-	// 9. Companion volume
+	// Companion volume
 	[Fact]
 	public void theCompanionChannelFallsOffLinearlyBetweenItsDistances() {
 		GameObject target = null;
@@ -206,7 +206,7 @@ public class GameTests {
 		Assert.Equal(0f, controller.gameObject.GetComponents<AudioSource>()[1].volume);
 	}
 
-	// 10. Day and night
+	// Day and night
 	[Fact]
 	public void dayAndNightFadeWithThePlayersSideEasedAndHoldWhileLocked() {
 		GameObject p = null;
@@ -241,7 +241,7 @@ public class GameTests {
 		Assert.Equal(.75f, dayNight.rightLight.intensity, 3);
 	}
 
-	// 11. Camera
+	// Camera
 	[Fact]
 	public void theCameraFollowsThePlayersXAndZAtItsHeight() {
 		GameObject p = null;
@@ -258,7 +258,7 @@ public class GameTests {
 		Assert.Equal(new Vector3(3f, 8f, -5f), camera.transform.position);
 	}
 
-	// 12. Rolling ball
+	// Rolling ball
 	[Fact]
 	public void theBallTurnsAcrossTheMotionBySpeedAndRadius() {
 		GameObject p = null;
@@ -279,7 +279,7 @@ public class GameTests {
 		Assert.Equal(expected.w, ball.transform.rotation.w, 4);
 	}
 
-	// 13. Spin
+	// Spin
 	[Fact]
 	public void spinTurnsAtItsRateAboutItsAxis() {
 		Spin spin = null;
@@ -293,7 +293,7 @@ public class GameTests {
 		Assert.Equal(.7071f, spin.transform.rotation.w, 3);
 	}
 
-	// 14. Listener volume
+	// Listener volume
 	[Fact]
 	public void theListenerVolumeIsSetWhenTheSceneStarts() {
 		scene(() => new GameObject("camera").AddComponent<VolumeControl>().volume = .3f);
@@ -301,7 +301,7 @@ public class GameTests {
 		Assert.Equal(.3f, AudioListener.volume);
 	}
 
-	// 15. Word balloons
+	// Word balloons
 	[Fact]
 	public void aBalloonShowsAboveItsObjectAndGoesAfterTwoSeconds() {
 		WordBalloons balloons = null;
